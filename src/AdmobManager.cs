@@ -13,6 +13,8 @@ public class AdmobManager : MonoBehaviour
 
     private void MakeSingleton() {
         if(instance != null) {
+            // Disabled so that OnEnable does not subscribe this copy, which would request a banner of its own.
+            this.enabled = false;
             Destroy(gameObject);
         }
         else {

@@ -195,9 +195,8 @@ public class CollideCore : MonoBehaviour
 		
 		Vector4[] tangents = new Vector4[vertexCount];
 		
-		// Steps six indices, so on the 12-index piece mesh only the triangles at 0 and 6
-		// contribute; vertices used only by the other two keep zero sums.
-		for (long a = 0; a < triangleCount; a += 6)
+		// A triangle is three indices, so every triangle adds to the sums of its vertices.
+		for (long a = 0; a < triangleCount; a += 3)
 		{
 			// triangle -> vertex
 			long faceVBase = triangles[a+0];

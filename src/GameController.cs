@@ -105,6 +105,10 @@ public class GameController : MonoBehaviour
         var lightningCountObj = GameObject.Find("Canvas/ButtonLightning/CountText");
         lightningCountText = lightningCountObj.GetComponent<Text>();
 
+        // Load runs after the UI lookups but before Infinity and UnlockSceneNo are read below, so
+        // the ammo counts and the right-arrow check see saved purchases and progress.
+        PlayData.Load();
+
         if (PlayData.Infinity)
         {
             bowlingCountText.fontSize = 48;
@@ -119,10 +123,6 @@ public class GameController : MonoBehaviour
         lightningPlusObj = GameObject.Find("Canvas/ButtonLightning/PlusText");
 
         shareObj = GameObject.Find("Canvas/ShareImage");
-
-        // Load runs after the UI lookups but before UnlockSceneNo is read below, so the
-        // right-arrow check sees saved progress.
-        PlayData.Load();
 
         // The next-stage arrow stays hidden until this stage has been cleared once; Update shows
         // it again on clear.

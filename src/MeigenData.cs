@@ -121,7 +121,8 @@ public class MeigenData
 		list.Add("Be optimistic！");
 		list.Add("Everyone is not interested in others" + System.Environment.NewLine + "as much as you think");
 		list.Add("Everyone is worried about their rashes" + System.Environment.NewLine + "rather than the surroundings");
-		list.Add("Rather than regIndecision is" + System.Environment.NewLine + "often worse than wrong action." + System.Environment.NewLine + "<color=#808040><size='12'>Henry Ford</size></color>");
+		list.Add("Rather than regret not doing it," + System.Environment.NewLine + "do it and regret it");
+		list.Add("Indecision is" + System.Environment.NewLine + "often worse than wrong action." + System.Environment.NewLine + "<color=#808040><size='12'>Henry Ford</size></color>");
 		list.Add("Courage is the magic" + System.Environment.NewLine + "that turns dreams into reality.");
 		list.Add("1 is far superior to 0");
 		list.Add("Think different" + System.Environment.NewLine + System.Environment.NewLine + "<color=#808040><size='12'>Apple</size></color>");

@@ -22,9 +22,8 @@ public class MeshFader : MonoBehaviour
 		{
 			return;
 		}
-		// The duration is drawn again every frame, so the fade length jitters between 1.5 and 3
-		// seconds until delta passes it.
-		fadeTime = Random.Range(1.5f, 3f);
+		// The duration, 1.5 to 3 seconds, is drawn once, when the piece starts to fade.
+		if (delta == 0f) fadeTime = Random.Range(1.5f, 3f);
 
 		delta += UnityEngine.Time.deltaTime;
 

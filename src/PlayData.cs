@@ -40,5 +40,8 @@ public class PlayData
 		// The share feature counts as unlocked only when the stored value is exactly 1.
 		ShowShareFunc = PlayerPrefs.GetInt("ShowShareFunc", 0) == 1 ? true : false;
 		UnlockSceneNo = PlayerPrefs.GetInt("UnlockSceneNo", 1);
+		// PurchaseManager stores the purchases as 7 (NoAds) and 77 (Infinity).
+		NoAds = PlayerPrefs.GetInt("NoAds", 0) == 7;
+		Infinity = PlayerPrefs.GetInt("Infinity", 0) == 77;
 	}
 }

@@ -52,6 +52,10 @@ public class PurchaseManager : MonoBehaviour
 		buttonInfinity.transform.Find("Text").GetComponent<Text>().text = infinityText;
 		noAdsPurchasedText.GetComponent<Text>().text = purchasedText;
 		infinityPurchasedText.GetComponent<Text>().text = purchasedText;
+		// The saved purchases are read from PlayerPrefs, as AdmobManager reads NoAds: stage select may
+		// open before any stage has loaded PlayData.
+		ShowNoAdsPurchased(PlayerPrefs.GetInt("NoAds", 0) == 7);
+		ShowInfinityPurchased(PlayerPrefs.GetInt("Infinity", 0) == 77);
 	}
 
 	void Update()

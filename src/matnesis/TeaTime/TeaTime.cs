@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -42,6 +44,58 @@ namespace matnesis.TeaTime
             {
                 return tt.IsCompleted;
             }
+        }
+    }
+
+    /// <summary>
+    /// A queue of timed callbacks that runs in order on the coroutines of its MonoBehaviour.
+    /// </summary>
+    public class TeaTime
+    {
+        MonoBehaviour instance;
+        Queue<ttTask> tasks = new Queue<ttTask>();
+        bool running;
+
+        internal List<TeaTime> _waiting = new List<TeaTime>();
+
+        public TeaTime(MonoBehaviour instance)
+        {
+            this.instance = instance;
+        }
+
+        public bool IsCompleted
+        {
+            get
+            {
+                return !running && tasks.Count == 0;
+            }
+        }
+
+        public TeaTime Add(float timeDelay, Action callback)
+        {
+            tasks.Enqueue(new ttTask { time = timeDelay, callback = callback });
+            if (!running)
+                instance.StartCoroutine(Run());
+            return this;
+        }
+
+        public YieldInstruction WaitForCompletion()
+        {
+            return instance.StartCoroutine(new ttWaitForCompletion(this));
+        }
+
+        IEnumerator Run()
+        {
+            running = true;
+            while (tasks.Count > 0)
+            {
+                var task = tasks.Dequeue();
+                if (task.time > 0)
+                    yield return new WaitForSeconds(task.time);
+                if (task.callback != null)
+                    task.callback();
+            }
+            running = false;
         }
     }
 }

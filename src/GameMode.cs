@@ -1,0 +1,8 @@
+// 操作モード
+public enum GameMode
+{
+    Hand,
+    Ball,
+    Bowling,
+    Lightning,
+}

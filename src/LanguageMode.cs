@@ -1,0 +1,6 @@
+// 言語モード
+public enum LanguageMode
+{
+    Jp,
+    En,
+}
