@@ -49,8 +49,7 @@ public class Game
                 case "net": Host.Online = words[1] == "on"; break;
                 case "ads": Host.AdOutcome = words[1] == "ready" ? "finished" : words[1]; break;
                 case "show":
-                    var top = words.Length > 1 ? Find(words[1]).transform : null;
-                    foreach (var go in Host.Objects().Where(g => top == null || Under(g.transform, top))) Host.Output(Describe(go));
+                    foreach (var go in words.Length > 1 ? Host.Walk(Find(words[1])) : Host.Objects()) Host.Output(Describe(go));
                     break;
                 case "prefs":
                     foreach (var pref in Host.Prefs()) Host.Output(pref);
@@ -120,8 +119,6 @@ public class Game
         if (item == "NoAds") store.OnNoAdsFailed();
         else store.OnInfinityFailed();
     }
-
-    static bool Under(Transform t, Transform top) => t == top || (t.parent != null && Under(t.parent, top));
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 

@@ -163,7 +163,8 @@ namespace Stubs
         /// <summary>The loaded objects that are active, each root followed by its children.</summary>
         public static IEnumerable<GameObject> Objects() => roots.ToList().SelectMany(Walk);
 
-        internal static IEnumerable<GameObject> Walk(GameObject g)
+        /// <summary>An active object and its active children, each followed by its own.</summary>
+        public static IEnumerable<GameObject> Walk(GameObject g)
         {
             if (!g.active || g.destroyed) yield break;
             yield return g;
