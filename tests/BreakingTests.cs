@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Stubs;
@@ -6,10 +7,14 @@ using Xunit;
 
 public class BreakingTests
 {
-    static GameObject Place(string prefab, float x)
+    static GameObject Place(string prefab, float x) => Place(prefab, x, block => { });
+
+    static GameObject Place(string prefab, float x, Action<GameObject> shape)
     {
         var go = (GameObject)Resources.Load("Primitives/" + prefab);
-        return Object.Instantiate(go, new Vector3(x, 0.5f, -3), Quaternion.identity, Play.Find("Blocks").transform);
+        var block = UnityEngine.Object.Instantiate(go, new Vector3(x, 0.5f, -3), Quaternion.identity, Play.Find("Blocks").transform);
+        shape(block);
+        return block;
     }
 
     static IEnumerable<GameObject> Pieces() => Host.Objects().Where(g => g.name == "MeshPiecePrefab(Clone)");
@@ -100,5 +105,39 @@ public class BreakingTests
         p.Out.Clear();
         p.Do("hit Blocks/Coin(Clone) Floor 4", "hit Blocks/Coin(Clone) Floor 6");
         Assert.Equal(new[] { "[sound] COIN" }, p.Out);
+    }
+
+    /// <summary>Breaks a glass cube, reshaped first, on the floor and counts the pieces it gives.</summary>
+    static int Shatter(Play p, Action<Mesh> shape, string tag = "Explodable", float x = 0)
+    {
+        var block = Place("GlassCube", x, b => { b.tag = tag; shape(b.GetComponent<MeshFilter>().mesh); });
+        var before = Pieces().Count();
+        p.Do("hit Blocks/GlassCube(Clone) Floor 1").Frames(1);
+        Assert.True(block == null);
+        return Pieces().Count() - before;
+    }
+
+    [Fact]
+    public void A_mesh_gives_a_piece_every_fourth_upward_triangle_until_a_bad_index_or_a_missing_uv()
+    {
+        Assert.True(CollideCore.IsInvalidPos(new Vector3(0, 8, 0)));
+        Assert.True(CollideCore.IsInvalidPos(new Vector3(0, -0.1f, 0)));
+        Assert.True(CollideCore.IsInvalidPos(new Vector3(6.1f, 1, 0)));
+        Assert.True(CollideCore.IsInvalidPos(new Vector3(0, float.NaN, 0)));
+        Assert.False(CollideCore.IsInvalidPos(new Vector3(5, 7.5f, -6)));
+
+        using var p = Bowling();
+        var outside = Place("WoodCube", 7);
+        p.Do("hit BowlingBall(Clone) Blocks/WoodCube(Clone) 3").Frames(1);
+        Assert.True(outside != null);
+        Assert.Null(GameObject.Find("Particles_Clutter(Clone)"));
+
+        Assert.Equal(0, Shatter(p, mesh => { }, x: 7));
+        Assert.Equal(3, Shatter(p, mesh => { }));
+        Assert.Equal(2, Shatter(p, mesh => mesh.normals = mesh.normals.Select(n => -n).ToArray()));
+        Assert.Equal(1, Shatter(p, mesh => { }, "Explodable2"));
+        Assert.Equal(2, Shatter(p, mesh => mesh.triangles = mesh.triangles.Concat(mesh.triangles).Concat(mesh.triangles).ToArray(), "Respawn"));
+        Assert.Equal(1, Shatter(p, mesh => { var t = mesh.triangles; t[13] = 99; mesh.triangles = t; }));
+        Assert.Equal(0, Shatter(p, mesh => mesh.uv = new Vector2[0]));
     }
 }

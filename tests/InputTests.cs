@@ -109,6 +109,26 @@ public class InputTests
     }
 
     [Fact]
+    public void Out_of_lightning_a_tap_on_a_block_strikes_nothing_and_gives_NG_or_a_weak_ball()
+    {
+        using var p = new Play().Title();
+        PlayerPrefs.SetInt("LightningCount", 1);
+        p.Tap(360, 1200).Frames(250).Do("click GameController OnButtonLightning");
+        var at = Play.OnScreen(Blocks.GetChild(Blocks.childCount - 1).gameObject);
+        p.Tap(at.x, at.y).Frames(1);
+        Assert.Equal((0, 47), (PlayData.LightningCount, Blocks.childCount));
+        p.Out.Clear();
+        for (int i = 0; i < 10; i++)
+        {
+            at = Play.OnScreen(Blocks.GetChild(i * 4).gameObject);
+            p.Tap(at.x, at.y);
+        }
+        Assert.Equal(10, p.Out.Count(l => l == "[sound] NG" || l == "[sound] TEMOBALL"));
+        Assert.DoesNotContain("[sound] LIGHTNING", p.Out);
+        Assert.Equal(47, Blocks.childCount);
+    }
+
+    [Fact]
     public void Mode_buttons_switch_modes_and_seven_taps_on_the_current_one_open_its_hidden_action()
     {
         using var p = new Play().Title().Tap(360, 1200).Frames(250);

@@ -215,6 +215,9 @@ public class ServiceTests
         Assert.Equal(new[] { "BowlingCount=int:3" }, Host.Prefs());
         p.Do("type Canvas/SuperMode/InputField spdlal", "click SuperModeController OnSuperModeOK");
         Assert.Empty(Host.Prefs());
+        var twoMonthsOn = (char)('a' + (DateTime.Now.Month + 1) % 12);
+        p.Do("type Canvas/SuperMode/InputField pc" + twoMonthsOn, "click SuperModeController OnSuperModeOK");
+        Assert.Empty(Host.Prefs());
         p.Do("click SuperModeController OnEraseButton");
         var field = Play.Get<InputField>("Canvas/SuperMode/InputField");
         Assert.Equal("", field.text);
@@ -260,5 +263,24 @@ public class ServiceTests
             }
         }
         finally { Directory.Delete(data, true); }
+    }
+
+    [Fact]
+    public void Load_gives_first_play_defaults_and_a_flag_only_at_its_saved_value_and_save_keeps_the_counts()
+    {
+        using var p = new Play();
+        PlayData.Load();
+        Assert.Equal((30, 15, 1), (PlayData.BowlingCount, PlayData.LightningCount, PlayData.UnlockSceneNo));
+        PlayerPrefs.SetInt("ShowShareFunc", 2);
+        PlayerPrefs.SetInt("NoAds", 77);
+        PlayerPrefs.SetInt("Infinity", 7);
+        PlayData.Load();
+        Assert.False(PlayData.ShowShareFunc || PlayData.NoAds || PlayData.Infinity);
+        PlayData.BowlingCount = 4;
+        PlayData.UnlockSceneNo = 9;
+        PlayData.Save();
+        Assert.Equal(4, PlayerPrefs.GetInt("BowlingCount"));
+        Assert.Equal(TimeUtil.GetNowTime(), TimeUtil.LoadLastTime(), 2f);
+        Assert.Equal(0, PlayerPrefs.GetInt("UnlockSceneNo", 0));
     }
 }

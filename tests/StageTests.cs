@@ -159,9 +159,49 @@ public class StageTests
         Assert.Equal(UnityAds.jpAdsMessage1, p.Text("Canvas/AdsPanel/Panel/AdsText"));
     }
 
+    [Fact]
+    public void Only_moves_onto_stage_seven_or_later_after_a_clear_count_and_no_ads_offers_none()
+    {
+        using (var p = new Play().Stage(7, 80))
+        {
+            p.Knock().Frames(100).Do("click GameController OnButtonPrev", "click GameController OnButtonNext", "click GameController OnButtonRetry");
+            Assert.Equal(0, Play.Get<CanvasGroup>("Canvas/AdsPanel").alpha);
+            p.Do("click GameController OnButtonRetry");
+            Assert.Equal(1, Play.Get<CanvasGroup>("Canvas/AdsPanel").alpha);
+        }
+        using (var p = new Play().Stage(8, 80))
+        {
+            p.Do("click GameController OnButtonRetry", "click GameController OnButtonRetry", "click GameController OnButtonRetry");
+            Assert.Equal(0, Play.Get<CanvasGroup>("Canvas/AdsPanel").alpha);
+        }
+        using (var p = new Play())
+        {
+            PlayerPrefs.SetInt("NoAds", 7);
+            p.Stage(7, 80).Knock().Frames(100);
+            p.Do("click GameController OnButtonRetry", "click GameController OnButtonRetry", "click GameController OnButtonRetry");
+            Assert.Equal(0, Play.Get<CanvasGroup>("Canvas/AdsPanel").alpha);
+        }
+    }
+
+    [Fact]
+    public void Both_quote_lists_cover_the_fifty_five_stages_alike_and_nothing_outside_them()
+    {
+        var empty = new System.Collections.Generic.List<int[]>();
+        foreach (var language in new[] { LanguageMode.Jp, LanguageMode.En })
+        {
+            PlayData.LangMode = language;
+            Assert.All(new[] { -1, 0, 56 }, no => Assert.Equal("", MeigenData.GetData(no)));
+            empty.Add(Enumerable.Range(1, 55).Where(no => MeigenData.GetData(no) == "").ToArray());
+        }
+        PlayData.LangMode = LanguageMode.Jp;
+        Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 54 }, empty[0]);
+        Assert.Equal(empty[0], empty[1]);
+    }
+
     [Theory]
     [InlineData(25, 1, 0, false)]
     [InlineData(700, 4, 2, false)]
+    [InlineData(7000, 30, 12, false)]
     [InlineData(7300, 30, 15, true)]
     public void Ammo_refills_by_the_time_away_and_two_hours_away_is_welcomed_back(int away, int bowling, int lightning, bool welcome)
     {
@@ -175,5 +215,25 @@ public class StageTests
             Assert.Equal("また あえたね！" + Environment.NewLine + "たまが ふえたよ！", p.Text("Canvas/ResultPanel/ResultText"));
         else
             Assert.Equal("+" + bowling, p.Text("Canvas/ButtonBowling/PlusText"));
+    }
+
+    [Fact]
+    public void Refill_stops_at_the_count_limit_and_never_runs_with_infinity()
+    {
+        using (var p = new Play().Title())
+        {
+            PlayerPrefs.SetInt("BowlingCount", 99998);
+            PlayerPrefs.SetString("LastTime", (TimeUtil.GetNowTime() - 700).ToString());
+            p.Tap(360, 1200).Frames(180);
+            Assert.Equal(99999, PlayData.BowlingCount);
+        }
+        using (var p = new Play().Title())
+        {
+            PlayerPrefs.SetInt("Infinity", 77);
+            PlayerPrefs.SetString("LastTime", (TimeUtil.GetNowTime() - 7300).ToString());
+            p.Tap(360, 1200).Frames(180);
+            Assert.Equal((30, 15), (PlayData.BowlingCount, PlayData.LightningCount));
+            Assert.Equal(0, Play.Get<CanvasGroup>("Canvas/ResultPanel").alpha);
+        }
     }
 }

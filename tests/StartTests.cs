@@ -16,7 +16,9 @@ public class StartTests
     [Fact]
     public void A_title_tap_throws_a_bowling_ball_and_opens_stage_one_on_a_first_play()
     {
-        using var p = new Play().Title().Tap(360, 1200);
+        using var p = new Play().Title();
+        PlayData.BowlingCount = 0;
+        p.Tap(360, 1200);
         Assert.True(p.Printed("[sound] BOWLING"));
         Assert.NotNull(Play.Find("BowlingBall(Clone)"));
         p.Frames(85);
