@@ -7,14 +7,10 @@ using Xunit;
 
 public class BreakingTests
 {
-    static GameObject Place(string prefab, float x) => Place(prefab, x, block => { });
-
-    static GameObject Place(string prefab, float x, Action<GameObject> shape)
+    static GameObject Place(string prefab, float x)
     {
         var go = (GameObject)Resources.Load("Primitives/" + prefab);
-        var block = UnityEngine.Object.Instantiate(go, new Vector3(x, 0.5f, -3), Quaternion.identity, Play.Find("Blocks").transform);
-        shape(block);
-        return block;
+        return UnityEngine.Object.Instantiate(go, new Vector3(x, 0.5f, -3), Quaternion.identity, Play.Find("Blocks").transform);
     }
 
     static IEnumerable<GameObject> Pieces() => Host.Objects().Where(g => g.name == "MeshPiecePrefab(Clone)");
@@ -110,7 +106,9 @@ public class BreakingTests
     /// <summary>Breaks a glass cube, reshaped first, on the floor and counts the pieces it gives.</summary>
     static int Shatter(Play p, Action<Mesh> shape, string tag = "Explodable", float x = 0)
     {
-        var block = Place("GlassCube", x, b => { b.tag = tag; shape(b.GetComponent<MeshFilter>().mesh); });
+        var block = Place("GlassCube", x);
+        block.tag = tag;
+        shape(block.GetComponent<MeshFilter>().mesh);
         var before = Pieces().Count();
         p.Do("hit Blocks/GlassCube(Clone) Floor 1").Frames(1);
         Assert.True(block == null);
