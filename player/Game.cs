@@ -92,6 +92,9 @@ public class Game
         return go ?? throw new ArgumentException("no object " + path);
     }
 
+    // The store's answers to a purchase: only `buy` gives them.
+    static readonly string[] StoreAnswers = { "OnNoAdsComplete", "OnNoAdsFailed", "OnInfinityComplete", "OnInfinityFailed" };
+
     // What a UI button does: the public method of the object's script that has it.
     static void Click(GameObject go, string method, string arg)
     {
@@ -99,7 +102,9 @@ public class Game
         {
             var m = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
             if (m == null) continue;
+            if (script is PurchaseManager && StoreAnswers.Contains(method)) throw new ArgumentException(method + " is the store's answer: use buy");
             var ps = m.GetParameters();
+            if (ps.Length > 1) throw new ArgumentException(method + " takes " + ps.Length + " arguments, not a button's one");
             var args = ps.Length == 0 ? new object[0] : new[] { ps[0].ParameterType == typeof(int) ? int.Parse(arg) : (object)arg };
             try { m.Invoke(script, args); }
             catch (TargetInvocationException e) { Host.Fail(e.InnerException); }

@@ -47,7 +47,12 @@ static class Scenes
         piece.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
         Resource("MeshPiecePrefab", piece);
         foreach (var name in new[] { "Particles_Clutter", "Particles_Smoke", "TapEffectParticlePrefab" })
-            Resource(name, Make(name, typeof(ParticleSystem)));
+        {
+            var particles = Make(name, typeof(ParticleSystem));
+            // Tap effects, as the heart bubbles, only emit when told to.
+            particles.GetComponent<ParticleSystem>().playOnAwake = name != "TapEffectParticlePrefab";
+            Resource(name, particles);
+        }
         Host.RegisterResource("OpenSans-Regular", new Font { name = "OpenSans-Regular" });
         for (int m = 0; m < Materials.Length; m++)
             foreach (var shape in Shapes) Resource("Primitives/" + Materials[m] + shape, Block(Materials[m], shape));
@@ -70,9 +75,12 @@ static class Scenes
         return Host.Asset(go);
     }
 
+    // A standing block does not fade; BallShootController lets a released one fade once it rests.
     static GameObject Block(string material, string shape)
     {
-        var go = Body(material + shape, "Explodable");
+        var go = Body(material + shape, "Explodable", typeof(Outline), typeof(MeshFader), typeof(CommonObjController));
+        go.GetComponent<Outline>().enabled = false;
+        go.GetComponent<MeshFader>().FadeOut = false;
         go.GetComponent<Renderer>().sharedMaterial.name = material;
         if (material == "Snow" || material == "Stained") go.AddComponent<SnowController>().isStained = material == "Stained";
         if (material == "Ice") go.AddComponent<IceController>();
@@ -242,7 +250,7 @@ static class Scenes
         tutorialController.tutorialPages = pages;
 
         Group(null, "CanvasOnScreenShot", false);
-        Make("HeartBubbles", typeof(ParticleSystem));
+        Make("HeartBubbles", typeof(ParticleSystem)).GetComponent<ParticleSystem>().playOnAwake = false;
 
         var game = Make("GameController", typeof(GameController)).GetComponent<GameController>();
         game.rainbowImg = rainbow;
@@ -256,13 +264,15 @@ static class Scenes
         Shooter(cam, false).rewardController = reward;
     }
 
-    // DestScene1 to DestScene55: the blocks, built by the eleven generators in turn.
+    // DestScene1 to DestScene55: the blocks, built by the ten layout generators in turn, and the
+    // RandomGenerator, whose Generate drops one more block.
     static void Stage(int no)
     {
         Make("Blocks");
+        Make("RandomGenerator", typeof(RandomGenerator));
         var material = Materials[no % 6];
         Transform Prim(string shape) => ((GameObject)Resources.Load("Primitives/" + material + shape)).transform;
-        switch ((no - 1) % 11)
+        switch ((no - 1) % 10)
         {
             case 0: Make("JengaTowerGenerator", typeof(JengaTowerGenerator)).GetComponent<JengaTowerGenerator>().stickPrefab = Prim("Jenga"); break;
             case 1: Make("CircleTowerGenerator", typeof(CircleTowerGenerator)).GetComponent<CircleTowerGenerator>().cubePrefab = Prim("Cube"); break;
@@ -294,8 +304,7 @@ static class Scenes
                 common.cubePrefab = Prim("Cube");
                 common.cylinderPrefab = Prim("Cylinder");
                 break;
-            case 9: Make("CubeRoundGenerator", typeof(CubeRoundGenerator)).GetComponent<CubeRoundGenerator>().cubePrefab = Prim("Cube"); break;
-            default: Make("RandomGenerator", typeof(RandomGenerator)); break;
+            default: Make("CubeRoundGenerator", typeof(CubeRoundGenerator)).GetComponent<CubeRoundGenerator>().cubePrefab = Prim("Cube"); break;
         }
     }
 }

@@ -573,8 +573,8 @@ public class BallShootController : MonoBehaviour {
             }
         }
 
-        // Aims with Input.mousePosition, not touchPosition.
-        var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        // Aims where the releasing touch is.
+        var ray = Camera.main.ScreenPointToRay(touchPosition);
 
         if (isTemo || PlayData.NowGameMode == GameMode.Ball || PlayData.NowGameMode == GameMode.Bowling) {
 

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Fades a full-screen image to black, loads the scene (with a second scene added on top of it, as a
-/// stage on its base DestScene0), and fades back in.
+/// stage on its base DestScene0), and fades back in. The last request wins: one that comes while
+/// fading replaces the one not yet loaded, or fades out again once the last has loaded.
 /// </summary>
 public class FadeManager : MonoBehaviour
 {
@@ -15,6 +16,7 @@ public class FadeManager : MonoBehaviour
     public Image fadeImage;
 
     private bool isFading;
+    private string nextScene, nextAddScene;
 
     public static FadeManager Instance
     {
@@ -47,37 +49,42 @@ public class FadeManager : MonoBehaviour
 
     public void LoadScene(string scene, string addScene, float interval)
     {
-        // A second call while fading would load the scene twice.
+        // Callers have already set PlayData for this scene, so it replaces any request still pending.
+        nextScene = scene;
+        nextAddScene = addScene;
         if (isFading) return;
-        StartCoroutine(Fade(scene, addScene, interval));
+        StartCoroutine(Fade(interval));
     }
 
-    private IEnumerator Fade(string scene, string addScene, float interval)
+    private IEnumerator Fade(float interval)
     {
         isFading = true;
         fadeImage.enabled = true;
 
         float time = 0;
-        while (time < interval)
+        while (nextScene != null)
         {
-            time += Time.deltaTime;
-            SetAlpha(time / interval);
-            yield return null;
-        }
+            while (time < interval)
+            {
+                time += Time.deltaTime;
+                SetAlpha(time / interval);
+                yield return null;
+            }
 
-        SceneManager.LoadScene(scene);
-        if (addScene != null)
-        {
-            SceneManager.LoadScene(addScene, LoadSceneMode.Additive);
-        }
-        yield return null;
-
-        time = 0;
-        while (time < interval)
-        {
-            time += Time.deltaTime;
-            SetAlpha(1 - time / interval);
+            SceneManager.LoadScene(nextScene);
+            if (nextAddScene != null)
+            {
+                SceneManager.LoadScene(nextAddScene, LoadSceneMode.Additive);
+            }
+            nextScene = null;
             yield return null;
+
+            while (time > 0 && nextScene == null)
+            {
+                time -= Time.deltaTime;
+                SetAlpha(time / interval);
+                yield return null;
+            }
         }
 
         fadeImage.enabled = false;

@@ -109,6 +109,14 @@ public class GameController : MonoBehaviour
         // the ammo counts and the right-arrow check see saved purchases and progress.
         PlayData.Load();
 
+        // The ad offer that the stage left decided on is made here, after Load, so that what a
+        // watched ad gives is kept.
+        if (PlayData.ShowAdsOnStart)
+        {
+            PlayData.ShowAdsOnStart = false;
+            rewardController.ShowAdsMessage(false);
+        }
+
         if (PlayData.Infinity)
         {
             bowlingCountText.fontSize = 48;
@@ -505,7 +513,7 @@ public class GameController : MonoBehaviour
         //レンボーなのは前の面クリアしてる時。あとは広告出して良い頻度かどうか。
         if (sceneNo > 6 && rainbowImg.enabled == true && UnityAds.PlayCountCheck() && PlayData.NoAds == false)
         {
-            rewardController.ShowAdsMessage(false);
+            PlayData.ShowAdsOnStart = true;
         }
 
     }

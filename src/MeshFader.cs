@@ -43,8 +43,9 @@ public class MeshFader : MonoBehaviour
 
 	public void MyDestroy()
 	{
-		// The object goes back to the TrashMan pool instead of being destroyed, so its state may
-		// carry over when it is reused.
+		// The object goes back to the TrashMan pool instead of being destroyed; the fade starts
+		// over when it is reused.
+		delta = 0f;
 		TrashMan.despawn(this.gameObject);
 	}
 }

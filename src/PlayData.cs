@@ -7,6 +7,8 @@ public class PlayData
 	public static bool ShowShareFunc;
 	public static bool NoAds;
 	public static bool Infinity;
+	// Set when a move earns an ad offer; the stage that opens makes it.
+	public static bool ShowAdsOnStart;
 
 	// セーブデータ
 	public static int UnlockSceneNo = 1;// とりあえず出すもののNomをセーブしておく

@@ -50,7 +50,7 @@ public class ShareController : MonoBehaviour
         }
 
         // 保存のパスを取得
-        var fileName = DateTime.Now.ToString("ScreenShot yyyy-MM-dd HH.mm.ss") + ".png";
+        var fileName = DateTime.Now.ToString("'ScreenShot' yyyy-MM-dd HH.mm.ss") + ".png";
         var imagePath = Application.persistentDataPath + "/" + fileName;
 
         // スクリーンショット

@@ -27,10 +27,7 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class BannerView
     {
@@ -44,7 +41,7 @@ namespace GoogleMobileAds.Api
             if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable)
             {
                 Host.Output("[ad] banner failed to load");
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "Network Error" });
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
                 return;
             }
             Host.Output("[ad] banner loaded");

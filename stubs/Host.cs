@@ -32,7 +32,7 @@ namespace Stubs
         static readonly List<(string name, LoadSceneMode mode)> loads = new List<(string, LoadSceneMode)>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(UnityEngine.Object obj, double at)> doomed = new List<(UnityEngine.Object, double)>();
-        static readonly List<MonoBehaviour> pending = new List<MonoBehaviour>();
+        static readonly List<Component> pending = new List<Component>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int building;
 
@@ -79,14 +79,14 @@ namespace Stubs
             if (building > 0) return;
             var woken = pending.ToList();
             pending.Clear();
-            foreach (var b in woken)
-                if (!b.awoken && !b.IsDestroyed && b.gameObject.activeInHierarchy) b.Activate();
+            foreach (var c in woken)
+                if (!(c is MonoBehaviour b && b.awoken) && !c.IsDestroyed && c.gameObject.activeInHierarchy) c.Activate();
         }
 
-        internal static void Wake(MonoBehaviour b)
+        internal static void Wake(Component c)
         {
-            if (building > 0) pending.Add(b);
-            else if (!b.IsDestroyed && b.gameObject.activeInHierarchy) b.Activate();
+            if (building > 0) pending.Add(c);
+            else if (!c.IsDestroyed && c.gameObject.activeInHierarchy) c.Activate();
         }
 
         public static void Pointer(int id, float x, float y, TouchPhase phase)

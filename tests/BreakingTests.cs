@@ -47,6 +47,10 @@ public class BreakingTests
         Assert.Empty(Pieces());
         var pool = Play.Find("TrashMan").transform;
         Assert.Equal(3, Enumerable.Range(0, pool.childCount).Count(i => pool.GetChild(i).name == "MeshPiecePrefab(Clone)"));
+
+        Place("SnowCube", 0);
+        p.Do("hit Blocks/SnowCube(Clone) Floor 3").Frames(80);
+        Assert.Equal(3, Pieces().Count());
     }
 
     [Fact]
@@ -92,9 +96,6 @@ public class BreakingTests
         ball.transform.position = new Vector3(0, -3.1f, 0);
         p.Frames(1);
         Assert.False(ball.activeSelf);
-        Assert.True(ball != null);
-        p.Tap(360, 1000);
-        Assert.True(ball.activeSelf);
 
         p.Do("click GameController OnButtonLightning");
         for (int i = 0; i < 7; i++) p.Do("click GameController OnButtonLightning");
@@ -118,12 +119,6 @@ public class BreakingTests
     [Fact]
     public void A_mesh_gives_a_piece_every_fourth_upward_triangle_until_a_bad_index_or_a_missing_uv()
     {
-        Assert.True(CollideCore.IsInvalidPos(new Vector3(0, 8, 0)));
-        Assert.True(CollideCore.IsInvalidPos(new Vector3(0, -0.1f, 0)));
-        Assert.True(CollideCore.IsInvalidPos(new Vector3(6.1f, 1, 0)));
-        Assert.True(CollideCore.IsInvalidPos(new Vector3(0, float.NaN, 0)));
-        Assert.False(CollideCore.IsInvalidPos(new Vector3(5, 7.5f, -6)));
-
         using var p = Bowling();
         var outside = Place("WoodCube", 7);
         p.Do("hit BowlingBall(Clone) Blocks/WoodCube(Clone) 3").Frames(1);

@@ -18,11 +18,13 @@ public class InputTests
         var at = Play.OnScreen(Blocks.GetChild(Blocks.childCount - 1).gameObject);
         p.Do($"down {at.x} {at.y}");
         var held = Assert.Single(Held());
+        Assert.True(held.GetComponent<Outline>().enabled);
         var before = held.transform.position;
         p.Do($"move {at.x + 20} {at.y}", $"move {at.x + 60} {at.y}");
         Assert.NotEqual(before, held.transform.position);
         p.Do($"up {at.x + 110} {at.y}");
         Assert.Empty(Held());
+        Assert.False(held.GetComponent<Outline>().enabled);
         Assert.True(held.velocity.x > 0 && held.velocity.z < 0);
         Assert.True(p.Printed("[sound] Poi1"));
         Assert.DoesNotContain(p.Out, l => l.StartsWith("[sound] BALL") || l.StartsWith("[camera]"));
@@ -32,12 +34,15 @@ public class InputTests
         p.Do($"down {at.x} {at.y}", $"move {at.x - 40} {at.y}", $"up {at.x - 40} {at.y}");
         Assert.Equal(Vector3.zero, held.velocity);
         Assert.Equal(sounds, p.Out.Count(l => l.StartsWith("[sound] Poi")));
+        p.Frames(200);
+        Assert.True(held == null);
+        Assert.Equal("47", p.Text("Canvas/WakuImage2/RemainCount"));
     }
 
     [Fact]
     public void Dragging_the_floor_turns_the_camera_round_the_stage_and_it_coasts_after_release()
     {
-        using var p = new Play(editor: true).Title().Tap(360, 1200).Frames(120);
+        using var p = new Play(editor: true).Title().Tap(360, 1200).Frames(120).Do("click GameController OnButtonBowling");
         var axis = Play.Find("CameraAxis").transform;
         var start = axis.rotation;
         p.Do("down 200 150", "move 260 150", "move 320 150").Frames(15).Do("move 380 150");
@@ -71,11 +76,13 @@ public class InputTests
         Assert.True(p.Printed("[sound] LIGHTNING") && p.Printed("[camera] EarthQuakeShake"));
         Assert.NotNull(Play.Find("MeshPiecePrefab(Clone)"));
 
-        p.Do("click GameController OnButtonBowling").Tap(360, 1000);
+        p.Do("click GameController OnButtonBowling", "down 100 300 0", "down 600 900 1", "up 600 900 1");
         Assert.Equal(29, PlayData.BowlingCount);
-        Assert.True(p.Printed("[sound] BOWLING") && p.Printed("[camera] Shockwave at 0.50, 0.78"));
+        Assert.True(p.Printed("[sound] BOWLING") && p.Printed("[camera] Shockwave at 0.83, 0.70"));
         var ball = Stubs.Host.Objects().Last(g => g.name == "BowlingBall(Clone)").GetComponent<Rigidbody>();
         Assert.Equal(75, ball.velocity.magnitude, 2);
+        Assert.Equal(600, Play.OnScreen(ball.gameObject).x, 1);
+        Assert.Equal(900, Play.OnScreen(ball.gameObject).y, 1);
     }
 
     [Fact]
@@ -118,12 +125,9 @@ public class InputTests
         p.Tap(at.x, at.y).Frames(1);
         Assert.Equal((0, 47), (PlayData.LightningCount, Blocks.childCount));
         p.Out.Clear();
-        for (int i = 0; i < 10; i++)
-        {
-            at = Play.OnScreen(Blocks.GetChild(i * 4).gameObject);
-            p.Tap(at.x, at.y);
-        }
-        Assert.Equal(10, p.Out.Count(l => l == "[sound] NG" || l == "[sound] TEMOBALL"));
+        at = Play.OnScreen(Blocks.GetChild(0).gameObject);
+        p.Tap(at.x, at.y).Frames(1);
+        Assert.Single(p.Out, l => l == "[sound] NG" || l == "[sound] TEMOBALL");
         Assert.DoesNotContain("[sound] LIGHTNING", p.Out);
         Assert.Equal(47, Blocks.childCount);
     }

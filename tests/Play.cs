@@ -2,6 +2,7 @@
 // what it prints. A script exception fails the test when the play is disposed.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Stubs;
@@ -9,6 +10,14 @@ using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Culture
+{
+    // The same culture on every machine; the tests that try a language set it themselves.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Invariant() =>
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.InvariantCulture;
+}
 
 sealed class Play : IDisposable
 {
@@ -23,7 +32,7 @@ sealed class Play : IDisposable
         Data = data ?? Directory.CreateTempSubdirectory("blocks").FullName;
         // The game's statics as a new process has them.
         PlayData.NowSceneNo = 0;
-        PlayData.ShowShareFunc = PlayData.NoAds = PlayData.Infinity = false;
+        PlayData.ShowShareFunc = PlayData.NoAds = PlayData.Infinity = PlayData.ShowAdsOnStart = false;
         PlayData.UnlockSceneNo = 1;
         PlayData.NowGameMode = GameMode.Ball;
         PlayData.BowlingCount = 77;

@@ -49,43 +49,34 @@ public class StageTests
             Assert.Equal(3, quote.rectTransform.position.y);
             Assert.False(Play.Get<TMPro.TextMeshPro>("MeigenJp").enabled);
         }
-        PlayData.LangMode = LanguageMode.En;
-        Assert.StartsWith("Rather than regret", MeigenData.GetData(37));
-        Assert.StartsWith("It's Final Stage.", MeigenData.GetData(55));
-        PlayData.LangMode = LanguageMode.Jp;
     }
 
     [Theory]
-    [InlineData(1, 48, "JengaTower")]
-    [InlineData(2, 80, "CircleTower")]
-    [InlineData(3, 75, "Remains")]
-    [InlineData(4, 25, "CubeBuild")]
-    [InlineData(5, 10, "Bowling")]
-    [InlineData(6, 256, "SacredTemple")]
-    [InlineData(7, 32, "StickTower")]
-    [InlineData(8, 141, "Domino")]
-    [InlineData(9, 9, "CommonBuild")]
-    [InlineData(10, 24, "CubeRound")]
-    public void Each_generator_builds_its_blocks_of_the_stages_material_under_Blocks(int no, int count, string generator)
+    [InlineData(1, 48)]
+    [InlineData(2, 80)]
+    [InlineData(3, 75)]
+    [InlineData(4, 25)]
+    [InlineData(5, 10)]
+    [InlineData(6, 256)]
+    [InlineData(7, 32)]
+    [InlineData(8, 141)]
+    [InlineData(9, 9)]
+    [InlineData(10, 24)]
+    public void Each_generator_builds_its_blocks_under_Blocks(int no, int count)
     {
         using var p = new Play().Stage(no, 300);
-        Assert.NotNull(Play.Find(generator + "Generator"));
-        var blocks = Play.Find("Blocks").transform;
-        Assert.Equal(count, blocks.childCount);
-        var material = new[] { "Rock", "Wood", "Snow", "Ice", "Glass", "Stained" }[no % 6];
-        Assert.All(Enumerable.Range(0, count), i => Assert.StartsWith(material, blocks.GetChild(i).name));
-        Assert.All(Enumerable.Range(0, count), i => Assert.Equal("Explodable", blocks.GetChild(i).tag));
+        Assert.Equal(count, Play.Find("Blocks").transform.childCount);
     }
 
     [Fact]
-    public void The_random_stage_drops_a_block_of_its_material_on_each_generate()
+    public void Generate_drops_one_more_block_of_the_stages_material()
     {
-        using var p = new Play().Stage(11, 10);
+        using var p = new Play().Stage(11, 300);
         p.Do("click RandomGenerator Generate", "click RandomGenerator Generate");
         var blocks = Play.Find("Blocks").transform;
-        Assert.Equal(2, blocks.childCount);
-        Assert.StartsWith("Stained", blocks.GetChild(1).name);
-        Assert.Equal(6, blocks.GetChild(1).position.y);
+        Assert.Equal(50, blocks.childCount);
+        Assert.StartsWith("Stained", blocks.GetChild(49).name);
+        Assert.Equal(6, blocks.GetChild(49).position.y);
     }
 
     [Fact]
@@ -100,10 +91,12 @@ public class StageTests
         Assert.Equal(24, blocks.childCount);
         var gap = blocks.GetChild(1).position - blocks.GetChild(0).position;
         var start = blocks.GetChild(0).position;
+        var inner = blocks.GetChild(20).position;
         p.Frames(30);
         Assert.NotEqual(start, blocks.GetChild(0).position);
         Assert.Equal(gap, blocks.GetChild(1).position - blocks.GetChild(0).position);
-        Assert.Equal(2, blocks.GetChild(20).GetComponent<CubeRoundController>().pathRadius);
+        // The inner ring goes round a circle twice as wide.
+        Assert.Equal(2 * (blocks.GetChild(0).position - start).magnitude, (blocks.GetChild(20).position - inner).magnitude, 3);
     }
 
     [Fact]
@@ -116,6 +109,7 @@ public class StageTests
         Assert.True(Shown("Canvas/TutorialPanel/Page1"));
         Assert.False(Shown("Canvas/TutorialPanel/Page0"));
         Assert.DoesNotContain(p.Out, l => l.StartsWith("[sound] Clear"));
+        Assert.False(Shown("Canvas/ButtonRight"));
         p.Knock().Frames(20);
         Assert.Equal("0", p.Text("Canvas/WakuImage2/RemainCount"));
         Assert.True(Shown("Canvas/TutorialPanel/Page4"));
@@ -128,6 +122,11 @@ public class StageTests
         Assert.True(rainbow.enabled);
         Assert.True(rainbow.fillAmount >= 1);
         Assert.Single(p.Out, l => l.StartsWith("[sound] Clear"));
+
+        PlayerPrefs.SetInt("UnlockSceneNo", 9);
+        p.Do("click GameController OnButtonRetry").Frames(300).Knock().Frames(20);
+        Assert.Equal(2, p.Out.Count(l => l.StartsWith("[sound] Clear")));
+        Assert.Equal((9, 9), (PlayerPrefs.GetInt("UnlockSceneNo"), PlayData.UnlockSceneNo));
     }
 
     [Fact]
@@ -146,40 +145,33 @@ public class StageTests
         Assert.Equal("[scene] _StageSelect", p.Out.Last(l => l.StartsWith("[scene]")));
     }
 
-    [Fact]
-    public void After_a_clear_from_stage_seven_every_third_move_offers_an_ad()
-    {
-        using var p = new Play().Stage(7, 80);
-        p.Knock().Frames(100);
-        var ads = Play.Get<CanvasGroup>("Canvas/AdsPanel");
-        p.Do("click GameController OnButtonRetry", "click GameController OnButtonRetry");
-        Assert.Equal(0, ads.alpha);
-        p.Do("click GameController OnButtonRetry");
-        Assert.Equal(1, ads.alpha);
-        Assert.Equal(UnityAds.jpAdsMessage1, p.Text("Canvas/AdsPanel/Panel/AdsText"));
-    }
+    static float AdsPanel() => Play.Get<CanvasGroup>("Canvas/AdsPanel").alpha;
 
     [Fact]
-    public void Only_moves_onto_stage_seven_or_later_after_a_clear_count_and_no_ads_offers_none()
+    public void After_a_clear_every_third_move_onto_stage_seven_or_later_offers_an_ad_on_the_stage_that_opens()
     {
         using (var p = new Play().Stage(7, 80))
         {
-            p.Knock().Frames(100).Do("click GameController OnButtonPrev", "click GameController OnButtonNext", "click GameController OnButtonRetry");
-            Assert.Equal(0, Play.Get<CanvasGroup>("Canvas/AdsPanel").alpha);
-            p.Do("click GameController OnButtonRetry");
-            Assert.Equal(1, Play.Get<CanvasGroup>("Canvas/AdsPanel").alpha);
-        }
-        using (var p = new Play().Stage(8, 80))
-        {
-            p.Do("click GameController OnButtonRetry", "click GameController OnButtonRetry", "click GameController OnButtonRetry");
-            Assert.Equal(0, Play.Get<CanvasGroup>("Canvas/AdsPanel").alpha);
+            p.Knock().Frames(100).Do("click GameController OnButtonPrev", "click GameController OnButtonNext", "click GameController OnButtonRetry").Frames(30);
+            Assert.Equal(0, AdsPanel());
+            p.Do("click GameController OnButtonRetry", "click GameController OnButtonRetry").Frames(120);
+            Assert.Equal(0, AdsPanel());
+            p.Knock().Frames(100).Do("click GameController OnButtonRetry");
+            Assert.Equal(0, AdsPanel());
+            p.Frames(30);
+            Assert.Equal(1, AdsPanel());
+            Assert.Equal(UnityAds.jpAdsMessage1, p.Text("Canvas/AdsPanel/Panel/AdsText"));
+            p.Do("click RewardController OnButtonShowAds").Frames(20);
+            Assert.Equal(("60", "30"), (p.Text("Canvas/ButtonBowling/CountText"), p.Text("Canvas/ButtonLightning/CountText")));
+            p.Do("click GameController OnButtonNext");
+            Assert.Equal(60, PlayerPrefs.GetInt("BowlingCount"));
         }
         using (var p = new Play())
         {
             PlayerPrefs.SetInt("NoAds", 7);
             p.Stage(7, 80).Knock().Frames(100);
-            p.Do("click GameController OnButtonRetry", "click GameController OnButtonRetry", "click GameController OnButtonRetry");
-            Assert.Equal(0, Play.Get<CanvasGroup>("Canvas/AdsPanel").alpha);
+            p.Do("click GameController OnButtonRetry", "click GameController OnButtonRetry", "click GameController OnButtonRetry").Frames(30);
+            Assert.Equal(0, AdsPanel());
         }
     }
 

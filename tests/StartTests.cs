@@ -70,13 +70,13 @@ public class StartTests
     }
 
     [Fact]
-    public void A_scene_change_fades_out_loads_the_stage_on_its_base_and_fades_in()
+    public void A_scene_change_fades_out_loads_the_last_requested_stage_on_its_base_and_fades_in()
     {
         using var p = new Play().Title();
         PlayerPrefs.SetInt("UnlockSceneNo", 5);
-        p.Do("scene _StageSelect", "click StageSelectController OnButtonStage 5");
+        p.Do("scene _StageSelect", "click StageSelectController OnButtonStage 4").Frames(3).Do("click StageSelectController OnButtonStage 5");
         var fade = Play.Get<UnityEngine.UI.Image>("FadeManager/FadeCanvas/FadeImage");
-        p.Frames(6);
+        p.Frames(3);
         Assert.True(fade.enabled);
         Assert.InRange(fade.color.a, 0.4f, 0.6f);
         Assert.DoesNotContain("[scene] DestScene0", p.Out);
@@ -85,5 +85,6 @@ public class StartTests
         Assert.True(fade.color.a > 0.8f);
         p.Frames(14);
         Assert.False(fade.enabled);
+        Assert.Equal("5", p.Text("Canvas/StageTitle/StageCount"));
     }
 }

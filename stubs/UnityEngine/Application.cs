@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         public static float deltaTime => 1f / 60f;
         public static float fixedDeltaTime => 0.02f;
-        public static float time => (float)Host.time;
     }
 
     public static class Debug

@@ -53,8 +53,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             Clone(original, parent, true, position, rotation);
 
-        // Copies the whole hierarchy with its components, then points every reference that led into the
-        // original at the matching part of the copy; Awake runs once all of it stands, as in Unity.
+        // Copies the whole hierarchy with its components and their serialized fields; Awake runs once all
+        // of it stands, as in Unity.
         static T Clone<T>(T original, Transform parent, bool place, Vector3 position, Quaternion rotation) where T : Object
         {
             var source = original as GameObject ?? ((Component)(Object)original).gameObject;
@@ -70,14 +70,14 @@ namespace UnityEngine
                 }
                 if (parent != null) copy.transform.SetParent(parent, true);
                 foreach (var pair in map.ToList())
-                    if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
+                    if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value);
             });
             return (T)map[original];
         }
 
         static GameObject Copy(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name, source.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
+            var go = new GameObject(source.name);
             go.tag = source.tag;
             go.active = source.active;
             var t = go.transform;
@@ -94,24 +94,12 @@ namespace UnityEngine
         }
 
         // What Unity serializes: public fields and [SerializeField] ones.
-        static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        static void CopyFields(Component from, Component to)
         {
             for (var type = from.GetType(); type != typeof(Object); type = type.BaseType)
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly)
-                        f.SetValue(to, Remap(f.GetValue(from), map));
-        }
-
-        static object Remap(object value, Dictionary<Object, Object> map)
-        {
-            if (value is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
-            if (value is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
-            {
-                var copy = (Array)a.Clone();
-                for (int i = 0; i < a.Length; i++) copy.SetValue(Remap(a.GetValue(i), map), i);
-                return copy;
-            }
-            return value;
+                        f.SetValue(to, f.GetValue(from));
         }
     }
 
@@ -123,8 +111,6 @@ namespace UnityEngine
         public string tag = "Untagged";
 
         public Transform transform { get; }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -149,8 +135,8 @@ namespace UnityEngine
             if (active == value) return;
             active = value;
             if (value && activeInHierarchy)
-                foreach (var b in Host.Walk(this).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
-                    Host.Wake(b);
+                foreach (var c in Host.Walk(this).SelectMany(g => g.components).ToList())
+                    Host.Wake(c);
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -167,7 +153,7 @@ namespace UnityEngine
         {
             c.go = this;
             components.Add(c);
-            if (c is MonoBehaviour b) Host.Wake(b);
+            Host.Wake(c);
             return c;
         }
 
@@ -210,6 +196,9 @@ namespace UnityEngine
         public override string name { get => go.name; set => go.name = value; }
         internal override bool IsDestroyed => destroyed || go.destroyed;
 
+        /// <summary>What a component does when its object is made or made active again.</summary>
+        internal virtual void Activate() { }
+
         public T GetComponent<T>() => go.GetComponent<T>();
     }
 
@@ -235,7 +224,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 
-        internal void Activate()
+        internal override void Activate()
         {
             if (!awoken)
             {

@@ -78,7 +78,6 @@ namespace UnityEngine
                 if (!own) { sharedMesh = sharedMesh == null ? new Mesh() : sharedMesh.Copy(); own = true; }
                 return sharedMesh;
             }
-            set { sharedMesh = value; own = true; }
         }
     }
 
@@ -98,7 +97,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material sharedMaterial;
-        public bool enabled = true;
         bool own;
 
         /// <summary>Copied from the shared material on first use, as in Unity.</summary>
@@ -242,10 +240,15 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         public int particleCount;
-        public bool isPlaying, isPaused;
+        public bool isPlaying, isPaused, playOnAwake = true;
         [SerializeField] internal Color color = Color.white;
 
         public MainModule main => new MainModule(this);
+
+        internal override void Activate()
+        {
+            if (playOnAwake) Play();
+        }
 
         public void Play() { isPlaying = true; isPaused = false; }
         public void Pause() { isPlaying = false; isPaused = true; }

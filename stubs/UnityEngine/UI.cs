@@ -65,7 +65,7 @@ namespace UnityEngine.EventSystems
     /// <summary>The player's scenes hold none, so current stays null.</summary>
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; }
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { }
     }

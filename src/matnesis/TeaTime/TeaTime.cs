@@ -1,3 +1,5 @@
+// The TeaTime class below is a small replacement of outside code (the TeaTime timing library), written
+// from its callers: Add queues callbacks that run in order, each after its delay.
 using System;
 using System.Collections;
 using System.Collections.Generic;
