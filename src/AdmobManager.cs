@@ -41,7 +41,7 @@ public class AdmobManager : MonoBehaviour
     }
     private void RequestBanner() {
         if(PlayData.NoAds || PlayerPrefs.GetInt("NoAds", 0) == 7) {
-            if(this.bannerView != null) { this.bannerView.Destroy(); }
+            if(this.bannerView != null) { this.bannerView.Destroy(); this.bannerView = null; }
             return;
         }
         if(this.isRequestDone) {
@@ -51,6 +51,7 @@ public class AdmobManager : MonoBehaviour
         string appID = "YOUR_ADMOB_APP_ID";
         MobileAds.Initialize(appID);
         string bannerID = "YOUR_ADMOB_BANNER_UNIT_ID";
+        if(this.bannerView != null) { this.bannerView.Destroy(); }
         this.bannerView = new BannerView(bannerID, AdSize.SmartBanner, AdPosition.Bottom);
         this.bannerView.OnAdLoaded += this.HandleOnAdLoad;
         this.bannerView.OnAdFailedToLoad += this.HandleOnAdFailedToLoad;
@@ -78,5 +79,7 @@ public class AdmobManager : MonoBehaviour
     public void DestroyBannerAds() {
         if(this.bannerView == null) { return; }
         this.bannerView.Destroy();
+        this.bannerView = null;
+        this.isRequestDone = false;
     }
 }

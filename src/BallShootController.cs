@@ -25,7 +25,7 @@ public class BallShootController : MonoBehaviour {
     GameObject _target;
     /// <summary>
     /// Keyed by fingerId so each finger keeps its own grabbed object; entries are removed only when
-    /// that finger's touch ends.
+    /// that finger's touch ends or is cancelled.
     /// </summary>
     Dictionary<int, GameObject> _targetDic = new Dictionary<int, GameObject>();
     Vector3 preMousePointInScreen;
@@ -234,15 +234,14 @@ public class BallShootController : MonoBehaviour {
                     } else {
                         TapDrag(t.position, null);
                     }
-                } else if (t.phase == TouchPhase.Ended) {
+                } else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) {
                     if (_targetDic.ContainsKey(t.fingerId)) {
                         TapUpTarget(t.position, _targetDic[t.fingerId], t.fingerId);
                         _targetDic.Remove(t.fingerId);
                     }
                     TapUp(t.position);
                 } else {
-                    // Stationary and cancelled touches also drive the camera coast, once per such
-                    // touch per frame.
+                    // Stationary touches also drive the camera coast, once per such touch per frame.
                     TrailRotation();
                 }
             }

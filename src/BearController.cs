@@ -45,10 +45,11 @@ public class BearController : MonoBehaviour {
                 }
             }
 
-            // Requires a HeartBubbles object in the scene; when it is absent bubblesParticle is
-            // null.
-            bubblesParticle.transform.position = this.transform.position;
-            bubblesParticle.Emit (1);
+            // The bubbles show only where the scene has a HeartBubbles object.
+            if (bubblesParticle != null) {
+                bubblesParticle.transform.position = this.transform.position;
+                bubblesParticle.Emit (1);
+            }
             Destroy (this.gameObject, 1f);
         }
     }

@@ -134,6 +134,10 @@ public class RewardController : MonoBehaviour
                 options = new ShowOptions { resultCallback = HandleShowResult };
                 Advertisement.Show(options);
             }
+            else
+            {
+                WhenAdsNotPlay(false, jpResultMessage3, enResultMessage3);
+            }
         }
     }
 

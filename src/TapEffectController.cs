@@ -76,7 +76,7 @@ public class TapEffectController : MonoBehaviour
                         MakeParticle(particle, touch.position);
                     }
                 }
-                else if(touch.phase == TouchPhase.Ended)
+                else if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                 {
                     if (_effectDic.ContainsKey(touch.fingerId))
                     {
@@ -97,6 +97,11 @@ public class TapEffectController : MonoBehaviour
         }
         else
         {
+            // The first effect that no finger still down holds.
+            for (int i = 0; i < count; i++)
+            {
+                if (!_effectDic.ContainsValue(tapEffects[i])) return tapEffects[i];
+            }
             return tapEffects[count];
         }
     }

@@ -44,7 +44,7 @@ namespace matnesis.TeaTime
         {
             get
             {
-                return tt.IsCompleted;
+                return !tt.IsCompleted;
             }
         }
     }
