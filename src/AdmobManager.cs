@@ -41,7 +41,7 @@ public class AdmobManager : MonoBehaviour
     }
     private void RequestBanner() {
         if(PlayData.NoAds || PlayerPrefs.GetInt("NoAds", 0) == 7) {
-            if(this.bannerView != null) { this.bannerView.Destroy(); this.bannerView = null; }
+            this.DestroyBannerAds();
             return;
         }
         if(this.isRequestDone) {
