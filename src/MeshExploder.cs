@@ -8,6 +8,12 @@ public class MeshExploder : MonoBehaviour
 	//unless I write it in the first collision, there are bobbles during the second collision
 	bool isCollideHit;
 
+	// TrashMan reuses the object; each throw from the pool counts its own first hit.
+	void OnEnable()
+	{
+		isCollideHit = false;
+	}
+
 	void OnCollisionEnter(Collision colOther)
 	{
 		// Only the first hit counts. Further collisions are ignored so the same object never

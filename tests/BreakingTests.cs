@@ -86,16 +86,22 @@ public class BreakingTests
     }
 
     [Fact]
-    public void What_falls_below_minus_three_goes_back_to_the_pool_and_a_coin_clinks_on_a_hard_landing()
+    public void What_falls_below_minus_three_goes_back_to_the_pool_to_be_thrown_anew_and_a_coin_clinks_on_a_hard_landing()
     {
         using var p = Bowling();
         var ball = Play.Find("BowlingBall(Clone)");
+        p.Do("hit BowlingBall(Clone) Blocks/#0 3");
         ball.transform.position = new Vector3(0, -2.9f, 0);
         p.Frames(1);
         Assert.True(ball.activeSelf);
         ball.transform.position = new Vector3(0, -3.1f, 0);
         p.Frames(1);
         Assert.False(ball.activeSelf);
+        // Thrown again from the pool, the ball explodes the next block it hits.
+        var block = Play.Find("Blocks/#0");
+        p.Tap(360, 1000).Do("hit BowlingBall(Clone) Blocks/#0 3").Frames(1);
+        Assert.True(ball.activeSelf);
+        Assert.True(block == null);
 
         p.Do("click GameController OnButtonLightning");
         for (int i = 0; i < 7; i++) p.Do("click GameController OnButtonLightning");
