@@ -35,11 +35,11 @@ public class CollideCore : MonoBehaviour
 			return;
 		}
 		
-		Mesh M = target.GetComponent<MeshFilter>().mesh;
-		Vector3[] verts = M.vertices;
-		Vector3[] normals = M.normals;
-		int[] triangles = M.triangles;
-		Vector2[] uvs = M.uv;
+		Mesh mesh = target.GetComponent<MeshFilter>().mesh;
+		Vector3[] verts = mesh.vertices;
+		Vector3[] normals = mesh.normals;
+		int[] triangles = mesh.triangles;
+		Vector2[] uvs = mesh.uv;
 		int idx = 0;
 
 		// Destroy only takes effect at the end of the frame, so the collider is turned off here to

@@ -15,12 +15,12 @@ public class ExplodeCore : MonoBehaviour
 		if (CollideCore.IsInvalidPos (pos)) {
 			return;
 		}
-		GameObject er = (GameObject)Resources.Load("Particles_Clutter");
-		GameObject sr = (GameObject)Resources.Load("Particles_Smoke");
-		GameObject trans = TrashMan.spawn(er,target.position,Quaternion.identity);
-		TrashMan.despawnAfterDelay (trans, 5);
-		GameObject trans2 = TrashMan.spawn (sr,target.position,Quaternion.identity);
-		TrashMan.despawnAfterDelay (trans2, 5);
+		GameObject clutterPrefab = (GameObject)Resources.Load("Particles_Clutter");
+		GameObject smokePrefab = (GameObject)Resources.Load("Particles_Smoke");
+		GameObject clutter = TrashMan.spawn(clutterPrefab,target.position,Quaternion.identity);
+		TrashMan.despawnAfterDelay (clutter, 5);
+		GameObject smoke = TrashMan.spawn (smokePrefab,target.position,Quaternion.identity);
+		TrashMan.despawnAfterDelay (smoke, 5);
 		CollideCore.Execute (target);
 	}
 }
