@@ -44,7 +44,7 @@ public class GameController : MonoBehaviour
     private bool clearEffectDone;
     private int maxSceneNo = 55;
     private const int Bowling_RespawnSpan = 20;
-    private const int Lightining_RespawnSpan = 60;
+    private const int Lightning_RespawnSpan = 60;
     private long lastRespawnTime_b;
     private long lastRespawnTime_l;
 
@@ -180,18 +180,17 @@ public class GameController : MonoBehaviour
         }
 
         var rt = target.rectTransform;
-        var tc = target.GetComponent<TextMeshPro>();
 
         var data = MeigenData.GetData(PlayData.NowSceneNo);
 
         // Sayings longer than 22 characters get the smaller font so they fit the same space.
         if (data.Length >22)
         {
-            tc.fontSize = 14;
+            target.fontSize = 14;
         }
         else
         {
-            tc.fontSize = 18;
+            target.fontSize = 18;
         }
 
         // A two-line saying is placed higher (y 3 instead of 1.5) so the extra line stays in view.
@@ -204,7 +203,7 @@ public class GameController : MonoBehaviour
             rt.position = new Vector3(-5, 1.5f, -5);
         }
         
-        tc.text = data;
+        target.text = data;
 
         // Each of the first six stages opens with its own tutorial page.
         if (PlayData.NowSceneNo == 1) tutorialController.ShowTutorial( 0, true);
@@ -385,11 +384,11 @@ public class GameController : MonoBehaviour
 
                     var passed_l = nowtime - lastRespawnTime_l;
 
-                    if (passed_l > Lightining_RespawnSpan)
+                    if (passed_l > Lightning_RespawnSpan)
                     {
                         // Same rule for lightning with a 60 span and a cap of 15, e.g. 600 passed
                         // gives 10 spans, then ceil(10/10) = 1.
-                        int plus = Mathf.FloorToInt(passed_l / Lightining_RespawnSpan);
+                        int plus = Mathf.FloorToInt(passed_l / Lightning_RespawnSpan);
                         //ガッツリ離脱してなければ簡単におかえり。放置する人だけ得するといけない
                         if (plus > 1) plus = Mathf.CeilToInt(plus / 10f);
                         if (plus > 15) plus = 15;
@@ -496,12 +495,12 @@ public class GameController : MonoBehaviour
     {
         PlayData.Save();
 
-        var prevScceneNo = PlayData.NowSceneNo - 1;
-        if (prevScceneNo < 1)
+        var prevSceneNo = PlayData.NowSceneNo - 1;
+        if (prevSceneNo < 1)
         {
-            prevScceneNo = maxSceneNo;
+            prevSceneNo = maxSceneNo;
         }
-        LoadSceneCore(prevScceneNo);
+        LoadSceneCore(prevSceneNo);
     }
 
     private void LoadSceneCore(int sceneNo)
