@@ -40,7 +40,7 @@ public class CircleTowerGenerator : MonoBehaviour {
         for (int i = 0; i < petalCount; i++) {
             Vector3 pos = this.transform.position;
             float deg = span * (i + offset);
-            float rad = deg * Mathf.Deg2Rad; ;
+            float rad = deg * Mathf.Deg2Rad;
             float x = radius * Mathf.Cos (rad);
             float z = radius * Mathf.Sin (rad);
             // The tower center is not added; cubes ring the world origin at a layer height of 0.5

@@ -48,7 +48,7 @@ public class DominoGenerator : MonoBehaviour
             // Example: loop 40 gives 38, so countX is 2 and countZ is 1, placing the domino at (2,
             // 0.5, -1.5).
             int countX = (loop - 2) % 36;
-            int countZ = (int)Mathf.FloorToInt((loop - 2) / 36);
+            int countZ = Mathf.FloorToInt((loop - 2) / 36);
             if (countX < 13) //-x
             {
                 // Spacing is 0.5, so countX 0 to 12 runs x from 3 down to -3.

@@ -40,7 +40,7 @@ public class PlayData
 		BowlingCount = PlayerPrefs.GetInt("BowlingCount", 30);
 		LightningCount = PlayerPrefs.GetInt("LightningCount", 15);
 		// The share feature counts as unlocked only when the stored value is exactly 1.
-		ShowShareFunc = PlayerPrefs.GetInt("ShowShareFunc", 0) == 1 ? true : false;
+		ShowShareFunc = PlayerPrefs.GetInt("ShowShareFunc", 0) == 1;
 		UnlockSceneNo = PlayerPrefs.GetInt("UnlockSceneNo", 1);
 		// PurchaseManager stores the purchases as 7 (NoAds) and 77 (Infinity).
 		NoAds = PlayerPrefs.GetInt("NoAds", 0) == 7;
